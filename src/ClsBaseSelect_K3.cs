@@ -80,9 +80,9 @@ namespace BLL
             ClsK3_Warehouse_View oView = new ClsK3_Warehouse_View();
             if (oView.RefreshView())
             {
-                // This overload writes only HNumber to Text and never sets Tag, even on success.
-                // The BackNumber value is not read.
-                txt.Text = oView.oModel.HNumber;
+                // BackNumber picks which field is shown, as in SetTextByDept_K3; Tag gets HItemID.
+                txt.Text = BackNumber ? oView.oModel.HNumber : oView.oModel.HName;
+                txt.Tag = oView.oModel.HItemID.ToString();
             }
             else
             {
@@ -267,7 +267,7 @@ namespace BLL
             {
                 // The id is re-fetched with GetInfoByID, and Tag and Text are filled from omodel.
                 // If that lookup fails, the box is reset as if the dialog had been cancelled.
-                if (oView.GetInfoByID(oView.omodel.HItemID))
+                if (oView.GetInfoByID(oView.oModel.HItemID))
                 {
                     txtNumber.Tag = oView.omodel.HItemID.ToString();
                     txtNumber.Text = oView.omodel.HNumber;
@@ -365,7 +365,7 @@ namespace BLL
             ClsK3_Unit_View oViewU = new ClsK3_Unit_View();
             if (oView.RefreshView())
             {
-                if (oView.GetInfoByID(oView.omodel.HItemID))
+                if (oView.GetInfoByID(oView.oModel.HItemID))
                 {
                     // Id cells receive HItemID as a string, and "0" when the lookup fails, so id
                     // columns hold strings rather than numbers.
@@ -458,7 +458,7 @@ namespace BLL
             ClsK3_Unit_View oViewU = new ClsK3_Unit_View();
             if (oView.RefreshView())
             {
-                if (oView.GetInfoByID(oView.omodel.HItemID))
+                if (oView.GetInfoByID(oView.oModel.HItemID))
                 {
                     grdMain.Rows[i].Cells[HMaterIDCol].Value = oView.omodel.HItemID.ToString();
                     grdMain.Rows[i].Cells[HMaterNumberCol].Value = oView.omodel.HNumber;

@@ -16,7 +16,7 @@ namespace BLL
     /// Business rules for print template settings in Gy_OpenTmp. Each call builds its SQL from
     /// oModel or from its arguments, so callers fill oModel before AddNew or ModifyByID.
     /// </summary>
-    class ClsGy_OpenTmp_Ctl
+    public class ClsGy_OpenTmp_Ctl
     {
         private ClsCN oCN = new ClsCN();										 //用作连接数据库的类
 

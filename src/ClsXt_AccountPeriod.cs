@@ -16,7 +16,7 @@ namespace BLL
     /// Maintains the Xt_AccountPeriod rows, keyed by year and period, and closes or reopens the
     /// current period. The fields below hold the values that AddNew and ModifyByID write.
     /// </summary>
-    class ClsXt_AccountPeriod
+    public class ClsXt_AccountPeriod
     {
         private ClsCN oCN = new ClsCN();										 //用作连接数据库的类
 
