@@ -1,6 +1,8 @@
 using System;
 using System.Windows.Forms;
 using System.IO;//捕获文件异常引用
+using System.IO.Compression;
+using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
 using System.Configuration;//引用WEB.CONFIG配置文件引用
@@ -103,60 +105,132 @@ namespace BLL
         //压缩文件
         public bool CompressFile(string sFilePath, string sTable, string sFieldName, long HInterID, ClsSqlHelper oCn)
         {
-            // Always shows a failure box and returns false, whatever the input.
+            if (SaveFile(sTable, sFieldName, Compress(FileToByteArray(sFilePath)), oCn, new SqlParameter("@HInterID", HInterID)))
+                return true;
             MessageBox.Show("压缩失败!");
             return false;
         }
         //压缩文件
         public bool CompressFile(string sFilePath, string sTable, string sFieldName, string HBillNo, string sType, ClsSqlHelper oCn)
         {
+            if (SaveFile(sTable, sFieldName, Compress(FileToByteArray(sFilePath)), oCn, BillKey(HBillNo, sType)))
+                return true;
             MessageBox.Show("压缩失败!");
             return false;
         }
         //压缩文件
         public bool CompressBackFile(string sFilePath, long HInterID, ClsSqlHelper oCn)
         {
-            // Always shows a failure box and returns false.
+            if (ReadFile("Select HFile from Xt_Accessories Where HInterID=@HInterID", "HFile", sFilePath, true, oCn, new SqlParameter("@HInterID", HInterID)))
+                return true;
             MessageBox.Show("读取数据库文件失败！");
             return false;
         }
         //压缩文件
         public bool CompressBackFile(string sFilePath, string HBillNo, string sType, ClsSqlHelper oCn)
         {
-            // Always returns false with no message.
-            return false;
+            return ReadFile("Select HFile from Xt_Accessories Where HBillNo=@HBillNo and HBillType=@HBillType", "HFile", sFilePath, true, oCn, BillKey(HBillNo, sType));
         }
         //上传文件
         public bool LoadUpFile(string sTable, string sFieldName, string sPath, long HInterID, ClsSqlHelper oCn)
         {
-
-            // Always returns false; nothing is uploaded.
-            return false;
+            return SaveFile(sTable, sFieldName, FileToByteArray(sPath), oCn, new SqlParameter("@HInterID", HInterID));
         }
         //上传文件
         public bool LoadUpFile(string sTable, string sFieldName, string sPath, string HBillNo, string sType, ClsSqlHelper oCn)
         {
-            return false;
+            return SaveFile(sTable, sFieldName, FileToByteArray(sPath), oCn, BillKey(HBillNo, sType));
         }
         //读取文件
         public byte[] FileToByteArray(string FilePath)
         {
-
-            // Always returns null, so callers must handle a null array.
-            return null;
+            try
+            {
+                return File.ReadAllBytes(FilePath);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
         }
         //下载文件
         public bool WriteFile(string sSQL, string sFieldName, string sFileName, long HInterID, ClsSqlHelper oCn)
         {
-
-            // Always reports success although no file is written.
-            return true;
+            return ReadFile(sSQL, sFieldName, sFileName, false, oCn, new SqlParameter("@HInterID", HInterID));
         }
         //下载文件
         public bool WriteFile(string sSQL, string sFieldName, string sFileName, string HBillNo, string sType, ClsSqlHelper oCn)
         {
+            return ReadFile(sSQL, sFieldName, sFileName, false, oCn, BillKey(HBillNo, sType));
+        }
 
-            return true;
+        //单据编号和单据模块作为键
+        private static SqlParameter[] BillKey(string HBillNo, string sType)
+        {
+            return new SqlParameter[] { new SqlParameter("@HBillNo", HBillNo), new SqlParameter("@HBillType", sType) };
+        }
+
+        //把文件内容存入 sTable 的 sFieldName 列，替换该键原有的记录
+        private static bool SaveFile(string sTable, string sFieldName, byte[] bFile, ClsSqlHelper oCn, params SqlParameter[] oKeys)
+        {
+            if (bFile == null)
+                return false;
+            string[] sKeys = oKeys.Select(p => p.ParameterName.Substring(1)).ToArray();
+            try
+            {
+                oCn.BeginTran();
+                oCn.RunProc("Delete From " + sTable + " Where " + string.Join(" and ", sKeys.Select(k => k + "=@" + k)) + ";" +
+                            " Insert Into " + sTable + " (" + string.Join(",", sKeys) + "," + sFieldName + ")" +
+                            " values(@" + string.Join(",@", sKeys) + ",@HFile)",
+                            oKeys.Concat(new[] { new SqlParameter("@HFile", SqlDbType.VarBinary, -1) { Value = bFile } }).ToArray());
+                oCn.Commit();
+                return true;
+            }
+            catch (Exception)
+            {
+                oCn.RollBack();
+                return false;
+            }
+        }
+
+        //执行 sSQL，把首行 sFieldName 列的内容写入文件 sFileName；bCompressed 时先解压
+        private static bool ReadFile(string sSQL, string sFieldName, string sFileName, bool bCompressed, ClsSqlHelper oCn, params SqlParameter[] oKeys)
+        {
+            try
+            {
+                DataSet ds = oCn.RunProcReturn(sSQL, "Xt_Accessories", oKeys);
+                if (ds.Tables[0].Rows.Count == 0 || !(ds.Tables[0].Rows[0][sFieldName] is byte[]))
+                    return false;
+                byte[] bFile = (byte[])ds.Tables[0].Rows[0][sFieldName];
+                if (bCompressed)
+                {
+                    using (GZipStream oZip = new GZipStream(new MemoryStream(bFile), CompressionMode.Decompress))
+                    using (MemoryStream oOut = new MemoryStream())
+                    {
+                        oZip.CopyTo(oOut);
+                        bFile = oOut.ToArray();
+                    }
+                }
+                File.WriteAllBytes(sFileName, bFile);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        //GZip 压缩
+        private static byte[] Compress(byte[] bFile)
+        {
+            if (bFile == null)
+                return null;
+            using (MemoryStream oOut = new MemoryStream())
+            {
+                using (GZipStream oZip = new GZipStream(oOut, CompressionMode.Compress))
+                    oZip.Write(bFile, 0, bFile.Length);
+                return oOut.ToArray();
+            }
         }
         #endregion
 

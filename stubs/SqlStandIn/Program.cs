@@ -81,9 +81,12 @@ namespace SqlStandIn
         public void Long(long v) => Bytes(BitConverter.GetBytes(v));
         public void BVarChar(string s) { Byte(s.Length); Bytes(Encoding.Unicode.GetBytes(s)); }
 
-        public void Done(int iStatus, long lCount)
+        /// <summary>
+        /// DONE; SqlClient counts rows of a DONE that follows no result only when its command is not SELECT (0xC1).
+        /// </summary>
+        public void Done(int iStatus, long lCount, int iCommand = 0)
         {
-            Byte(0xFD); UShort(iStatus); UShort(0xC1); Long(lCount);
+            Byte(0xFD); UShort(iStatus); UShort(iCommand); Long(lCount);
         }
 
         public void EnvChange(int iType, byte[] bNew, byte[] bOld)
@@ -459,7 +462,7 @@ namespace SqlStandIn
                     }
                 }
             }
-            w.Done(0x11, oRows.Count);
+            w.Done(0x11, oRows.Count, 0xC1);
         }
         #endregion
     }
