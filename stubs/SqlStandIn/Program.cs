@@ -362,7 +362,6 @@ namespace SqlStandIn
                 {
                     string s = sArgs[k];
                     object o = s.StartsWith("'") ? s[1..^1].Replace("''", "'")
-                             : s.StartsWith("@") ? oParams.First(p => p.ParameterName.Equals(s, StringComparison.OrdinalIgnoreCase)).Value
                              : long.TryParse(s, out long l) ? l : double.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
                     oBound.Add(new SqliteParameter(oProc.HParams[k], o));
                 }
