@@ -100,6 +100,7 @@ namespace BLL
                 // 更新数据
                 oCN.RunProc("Update Gy_OpenTmp set " + 
                             "  HNumber='" + SqlValue(oModel.HNumber) + "'" +
+                            ",HModel='" + SqlValue(oModel.HModel) + "'" +
                             ",HName='" + SqlValue(oModel.HName) + "'" +
                             " Where HItemID=" + sItemID
                             , ref Pub_Class.ClsPub.sExeReturnInfo);

@@ -69,7 +69,10 @@ namespace Tests
             Assert.IsFalse(oCtl.HavSameNumber(lItemID, "T'01"), "a template's own number is no duplicate");
             Assert.IsFalse(oCtl.HavChildCodes(lItemID));
             oCtl.oModel.HNumber = "T02";
+            oCtl.oModel.HModel = "A5";
             Assert.IsTrue(oCtl.ModifyByID(lItemID));
+            Assert.AreEqual("A5", new ClsSqlHelper().RunProcReturn("Select HModel from Gy_OpenTmp Where HItemID=@HItemID", "Gy_OpenTmp",
+                new System.Data.SqlClient.SqlParameter("@HItemID", lItemID)).Tables[0].Rows[0]["HModel"], "the model is saved");
             Assert.IsFalse(oCtl.HavSameNumber(0, "T'01"));
             Assert.IsTrue(oCtl.DeleteByID(lItemID));
             Assert.IsFalse(oCtl.HavSameNumber(0, "T02"));
