@@ -7,7 +7,7 @@ using Pub_Class;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 5-10: batch number, accounting periods, closing, print templates and attachments,
+    /// Batch number, accounting periods, closing, print templates and attachments,
     /// against the system and K3 databases of the stand-in.
     /// </summary>
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]

@@ -6,7 +6,7 @@ using BLL;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 1-4: the pickers fill a TextBox or a grid row from the K3 views of stubs/k3_views.sql.
+    /// The pickers fill a TextBox or a grid row from the K3 views of stubs/k3_views.sql.
     /// </summary>
     [TestFixture, Apartment(System.Threading.ApartmentState.STA)]
     public class ClsPickerTests
