@@ -339,7 +339,7 @@ namespace BLL
             }
         }
         //显示单据附件
-        public bool ShowBill(string lngBillKey, string sType, ref string sReturn, ClsSqlHelper oCn)
+        public bool ShowBill(string sBillNo, string sType, ref string sReturn, ClsSqlHelper oCn)
         {
             DataSet ds;
 
@@ -347,7 +347,7 @@ namespace BLL
             {
                 // Several attachments can share one bill number and type; only the row with the
                 // highest HItemID is read, so the newest wins.
-                ds = oCn.RunProcReturn("Select top 1 * from Xt_FileList Where HBillNo='" + SqlText(lngBillKey) + "'  and HBillType='" + SqlText(sType) + "'  order by HItemID desc", "Xt_FileList");
+                ds = oCn.RunProcReturn("Select top 1 * from Xt_FileList Where HBillNo='" + SqlText(sBillNo) + "'  and HBillType='" + SqlText(sType) + "'  order by HItemID desc", "Xt_FileList");
                 if (ds.Tables[0].Rows.Count == 0)
                 {
                     sReturn = "附件未找到！";
