@@ -328,7 +328,7 @@ namespace BLL
             if (oView.RefreshView())
             {
                 // Text gets the bill number rather than a name; the bill's id goes into Tag.
-                txt.Text = oView.oModel.HNumber.ToString();
+                txt.Text = oView.oModel.HNumber;
                 txt.Tag = oView.oModel.HItemID.ToString();
             }
             else
@@ -345,7 +345,7 @@ namespace BLL
             ClsKf_MateOutRequestBill_View oView = new ClsKf_MateOutRequestBill_View();
             if (oView.RefreshView())
             {
-                txt.Text = oView.oModel.HNumber.ToString();
+                txt.Text = oView.oModel.HNumber;
                 txt.Tag = oView.oModel.HItemID.ToString();
             }
             else
@@ -759,7 +759,7 @@ namespace BLL
             ClsK3_ICMOBill_View oView = new ClsK3_ICMOBill_View();
             if (oView.RefreshView())
             {
-                txt.Text = oView.oModel.HNumber.ToString();
+                txt.Text = oView.oModel.HNumber;
                 txt.Tag = oView.oModel.HItemID.ToString();
             }
             else
